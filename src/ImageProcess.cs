@@ -157,9 +157,8 @@ namespace DllSplitImage
                 for (int k = 0; k < block.Count; k++)
                 {
                     POS pos = block[k];
-                    // Found blocks are set to white, the same colour the seed search looks for, so
-                    // the next getFirstPoint call can return a pixel of the block just removed.
-                    mapForGetBlock.SetPixel(pos.iposX, pos.iposY, Color.White);
+                    // Found blocks are set to black so the next getFirstPoint call moves on.
+                    mapForGetBlock.SetPixel(pos.iposX, pos.iposY, Color.Black);
 
                 }
                 // The box is refreshed per block to show progress; this is slow on images with
@@ -484,9 +483,8 @@ namespace DllSplitImage
                 {
                     POS pos = block[k];
 
-                    // Found blocks are set to white, which getFirstPoint treats as foreground, so
-                    // with a dark-on-light input the next seed may be a pixel already processed.
-                    map.SetPixel(pos.iposX, pos.iposY, Color.White);
+                    // Found blocks are set to black, so getFirstPoint does not find them again.
+                    map.SetPixel(pos.iposX, pos.iposY, Color.Black);
                 }
 
                 for (int k = 0; k < block.Count; k++)
@@ -681,9 +679,8 @@ namespace DllSplitImage
                 {
                     POS pos = block[k];
 
-                    // Blocks are cleared to white while the seed search also looks for white, so
-                    // the search relies on the resume column and board state to move on.
-                    fMap.SetPixel(pos.iposX, pos.iposY, Color.White);
+                    // Blocks are cleared to black so the seed search, which looks for white, moves on.
+                    fMap.SetPixel(pos.iposX, pos.iposY, Color.Black);
                 }
 
                 emptyPos = firstPoint;

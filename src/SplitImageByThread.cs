@@ -94,9 +94,8 @@ namespace DllSplitImage
             Console.WriteLine("SplitImageByThread.executeSplit........");
             int threadId = (int)objThreadId;
             List<DetailRect> detailRectList;
-            // The shared table is read only when the id is null, and a non-null id always gets a
-            // fresh list. Either way the list is not written back here.
-            if (detailRectListId == null)
+            // With an id the strips add to the registered list, else each strip has its own.
+            if (detailRectListId != null)
             {
                 detailRectList = (List<DetailRect>)DetailRectUtil.detailRectListTalble[detailRectListId];
                 if (detailRectList == null)
@@ -164,7 +163,10 @@ namespace DllSplitImage
                 DetailRect detailRect = new DetailRect();
                 detailRect.pointList1 = pointList;
                 detailRect.rect = rect;
-                detailRectList.Add(detailRect);
+                lock (detailRectList)
+                {
+                    detailRectList.Add(detailRect);
+                }
                 pointListList.Add(pointList);
                 rectList.Add(rect);
                 // Without findLongLine, only blocks under 100 x 100 are outlined. With it, only
