@@ -13,10 +13,7 @@ namespace DllDetailRect
         public static string genNewDetailRectList()
         {
             string id = Guid.NewGuid().ToString();
-            lock (detailRectListTalble)
-            {
-                detailRectListTalble[id] = new List<DetailRect>();
-            }
+            detailRectListTalble[id] = new List<DetailRect>();
             return id;
         }
     }
