@@ -50,14 +50,13 @@ namespace DllBendLineManage
             cutList.Sort();
 
             int start = 0;
-            for (int k = 0; k <= cutList.Count; k++)
+            for (int k = 0; k < cutList.Count; k++)
             {
-                int end = k < cutList.Count ? cutList[k] : block.Count - 1;
-                if (k < cutList.Count)
-                    blockNew.Add(block[end]);
-                blockLists.Add(block.GetRange(start, end - start + 1));
-                start = end;
+                blockNew.Add(block[cutList[k]]);
+                blockLists.Add(block.GetRange(start, cutList[k] - start + 1));
+                start = cutList[k];
             }
+            blockLists.Add(block.GetRange(start, block.Count - start));
             return blockLists;
         }
 

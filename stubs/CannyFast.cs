@@ -63,7 +63,7 @@ namespace CannyEdgeDetectionCSharp
                     direction[x, y] = ((int)Math.Round(angle / 45)) % 4;
                 }
 
-            // non-maximum suppression along the gradient; ties go to the first pixel
+            // non-maximum suppression along the gradient; of two equal pixels the one farther along it stays
             int[,] stepX = { { 1, 0 }, { 1, 1 }, { 0, 1 }, { -1, 1 } };
             double[,] thin = new double[width, height];
             for (int x = 1; x < width - 1; x++)
