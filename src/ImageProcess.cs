@@ -519,8 +519,10 @@ namespace DllSplitImage
                     if (rect.Width < 100 && rect.Height < 100)
                     {
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(new SolidBrush(Color.Red));
+                        Pen blackPen = new Pen(Color.Red);
                         gg.DrawRectangle(blackPen, rect);
+                        blackPen.Dispose();
+                        gg.Dispose();
                     }
                 }
                 else
@@ -528,8 +530,10 @@ namespace DllSplitImage
                     if (rect.Width > 200 || rect.Height > 200)
                     {
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(new SolidBrush(Color.Red));
+                        Pen blackPen = new Pen(Color.Red);
                         gg.DrawRectangle(blackPen, rect);
+                        blackPen.Dispose();
+                        gg.Dispose();
                     }
                 }
             }
@@ -827,8 +831,10 @@ namespace DllSplitImage
             fMapForDisplay.Unlock();
 
             Bitmap returnImageLargeList = genBmp(allLargePosList, picbox1.Width, picbox1.Height);
-            // The result is also written to a fixed path that must exist, or Save throws.
-            returnImageLargeList.Save("d:\\temp\\largeBlockBeforeFixConn.jpg");
+            // The result is also written to a fixed path; its folder is made first.
+            string largeBlockFile = "d:\\temp\\largeBlockBeforeFixConn.jpg";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(largeBlockFile)));
+            returnImageLargeList.Save(largeBlockFile);
             return returnImageLargeList;
         }
 
@@ -910,8 +916,10 @@ namespace DllSplitImage
                         // DrawRectangle and taken again for later SetPixel calls.
                         fMapForDisplay.Unlock();
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(new SolidBrush(Color.Red));
+                        Pen blackPen = new Pen(Color.Red);
                         gg.DrawRectangle(blackPen, rect);
+                        blackPen.Dispose();
+                        gg.Dispose();
                         fMapForDisplay.Lock();
                     }
                 }
@@ -921,8 +929,10 @@ namespace DllSplitImage
                     {
                         fMapForDisplay.Unlock();
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(new SolidBrush(Color.Red));
+                        Pen blackPen = new Pen(Color.Red);
                         gg.DrawRectangle(blackPen, rect);
+                        blackPen.Dispose();
+                        gg.Dispose();
                         fMapForDisplay.Lock();
                     }
                 }
@@ -1215,10 +1225,8 @@ namespace DllSplitImage
             for (int x = x1 - distance; x <= x1 + distance; x++)
                 for (int y = y1 - distance; y <= y1 + distance; y++)
                 {
-                    // The colour is read at the centre (x1,y1) on every pass, so the result
-                    // depends only on the centre pixel and the first neighbour coordinate is
-                    // returned when it is bright.
-                    Color col = map.GetPixel(x1, y1);
+                    if (x < 0 || y < 0 || x >= map.Width || y >= map.Height) continue;
+                    Color col = map.GetPixel(x, y);
                     if (col.R + col.G + col.B >= colorValve) return new POS(x, y, map.Width, map.Height, -10000000, 10000000);
 
                 }

@@ -19,6 +19,8 @@ namespace DllSplitImage
                 Rectangle rect2 = new Rectangle(rect.X , rect.Y , rect.Width, rect.Height);
                 g.FillRectangle(brush, rect2);
             }
+            brush.Dispose();
+            g.Dispose();
             return map;
         }
         
@@ -27,15 +29,14 @@ namespace DllSplitImage
         public static Bitmap getSubBitmap(Bitmap bmp, Color c) {
             Bitmap newBmp = new Bitmap(bmp.Width, bmp.Height);
             Graphics newGraphics = Graphics.FromImage(newBmp);
-            newGraphics.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, bmp.Width, bmp.Height));
+            newGraphics.FillRectangle(Brushes.White, new Rectangle(0, 0, bmp.Width, bmp.Height));
+            newGraphics.Dispose();
             for (int i = 0; i < bmp.Width; i++) {
                 for (int j = 0; j < bmp.Height; j++)
                 {
                     Color pixelColor = bmp.GetPixel(i, j);
-                    // The channel differences are summed before the absolute value, so opposite
-                    // differences cancel: a pixel 30 higher in R and 30 lower in B scores 0 and
-                    // still matches.
-                    int colorDiff = Math.Abs(c.R - pixelColor.R + c.G - pixelColor.G + c.B - pixelColor.B);
+                    // The absolute channel differences are summed, so opposite differences do not cancel.
+                    int colorDiff = Math.Abs(c.R - pixelColor.R) + Math.Abs(c.G - pixelColor.G) + Math.Abs(c.B - pixelColor.B);
                     // Pixels that pass are written as exactly c, and all others stay white, so the
                     // result holds only this one colour on white.
                     if (colorDiff < 45) {
@@ -50,7 +51,10 @@ namespace DllSplitImage
             Bitmap newBmp = new Bitmap(srcBmp.Width, srcBmp.Height);
 
             Graphics newGraphics = Graphics.FromImage(newBmp);
-            newGraphics.FillRectangle(new SolidBrush(paperColor), new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            SolidBrush paperBrush = new SolidBrush(paperColor);
+            newGraphics.FillRectangle(paperBrush, new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            paperBrush.Dispose();
+            newGraphics.Dispose();
             for (int i = 0; i < srcBmp.Width; i++) {
                 for (int j = 0; j < srcBmp.Height; j++)
                 {
@@ -59,9 +63,8 @@ namespace DllSplitImage
                         for (int m = -5; m <= 5; m++) {
                             for (int n = -5; n <= 5; n++) {
                                 int m1 = i + m, n1 = j + n;
-                                // The checks use > 0, so row 0 and column 0 are never touched.
                                 // boneBmp must be at least as large as srcBmp, or GetPixel throws.
-                                if (m1 > 0 && n1 > 0 && m1 < srcBmp.Width && n1 < srcBmp.Height) {
+                                if (m1 >= 0 && n1 >= 0 && m1 < srcBmp.Width && n1 < srcBmp.Height) {
                                     srcBmp.SetPixel(m1, n1, paperColor);
                                 }
                             }
@@ -69,6 +72,7 @@ namespace DllSplitImage
                     }
                 }
             }
+            newBmp.Dispose();
             return srcBmp;
         }
 
@@ -80,7 +84,10 @@ namespace DllSplitImage
             Bitmap newBmp = new Bitmap(srcBmp.Width, srcBmp.Height);
 
             Graphics newGraphics = Graphics.FromImage(newBmp);
-            newGraphics.FillRectangle(new SolidBrush(paperColor), new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            SolidBrush paperBrush = new SolidBrush(paperColor);
+            newGraphics.FillRectangle(paperBrush, new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            paperBrush.Dispose();
+            newGraphics.Dispose();
             for (int i = 0; i < srcBmp.Width; i++)
             {
                 for (int j = 0; j < srcBmp.Height; j++)
@@ -93,7 +100,7 @@ namespace DllSplitImage
                             for (int n = -5; n <= 5; n++)
                             {
                                 int m1 = i + m, n1 = j + n;
-                                if (m1 > 0 && n1 > 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
+                                if (m1 >= 0 && n1 >= 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
                                 {
                                     Color pixelColo1 = srcBmp.GetPixel(m1, n1);
                                     newBmp.SetPixel(m1, n1, pixelColo1);
@@ -113,7 +120,10 @@ namespace DllSplitImage
             Bitmap newBmp = new Bitmap(srcBmp.Width, srcBmp.Height);
 
             Graphics newGraphics = Graphics.FromImage(newBmp);
-            newGraphics.FillRectangle(new SolidBrush(paperColor), new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            SolidBrush paperBrush = new SolidBrush(paperColor);
+            newGraphics.FillRectangle(paperBrush, new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
+            paperBrush.Dispose();
+            newGraphics.Dispose();
             for (int i = 0; i < srcBmp.Width; i++)
             {
                 for (int j = 0; j < srcBmp.Height; j++)
@@ -126,7 +136,7 @@ namespace DllSplitImage
                             for (int n = -5; n <= 5; n++)
                             {
                                 int m1 = i + m, n1 = j + n;
-                                if (m1 > 0 && n1 > 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
+                                if (m1 >= 0 && n1 >= 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
                                 {
                                     Color pixelColo1 = srcBmp.GetPixel(m1, n1);
                                     newBmp.SetPixel(m1, n1, pixelColo1);

@@ -120,7 +120,8 @@ namespace DllSplitImage
 
 
             Graphics newGraphicsByBitmap = Graphics.FromImage(newFastBmp._bitmap);
-            newGraphicsByBitmap.FillRectangle(new SolidBrush(Color.Black), 0, 0, newFastBmp.Width, newFastBmp.Height);
+            newGraphicsByBitmap.FillRectangle(Brushes.Black, 0, 0, newFastBmp.Width, newFastBmp.Height);
+            newGraphicsByBitmap.Dispose();
             
             Bitmap antiBmp = ImageUtil.antiColor(newBmp);
             Board board = new Board(antiBmp);
@@ -180,8 +181,11 @@ namespace DllSplitImage
                         // afterwards, because Graphics cannot draw on a locked bitmap.
                         newFastBmp.Unlock();
                         Graphics newGraphics = Graphics.FromImage(newBmp2);
-                        Pen newPen = new Pen(new SolidBrush(Color.Red));
-                        newGraphics.DrawRectangle(newPen, rect);
+                        Pen newPen = new Pen(Color.Red);
+                        // newBmp2 is the strip, so the rectangle is drawn without the strip offset.
+                        newGraphics.DrawRectangle(newPen, rect.X, rect.Y - threadId * step, rect.Width, rect.Height);
+                        newPen.Dispose();
+                        newGraphics.Dispose();
 
                         newFastBmp.Lock();
                     }
@@ -191,8 +195,10 @@ namespace DllSplitImage
                     {
                         newFastBmp.Unlock();
                         Graphics newGraphics = Graphics.FromImage(newBmp2);
-                        Pen newPen = new Pen(new SolidBrush(Color.Red));
-                        newGraphics.DrawRectangle(newPen, rect);
+                        Pen newPen = new Pen(Color.Red);
+                        newGraphics.DrawRectangle(newPen, rect.X, rect.Y - threadId * step, rect.Width, rect.Height);
+                        newPen.Dispose();
+                        newGraphics.Dispose();
 
                         newFastBmp.Lock();
                     }
@@ -202,6 +208,10 @@ namespace DllSplitImage
             }
             logFastBmp.Unlock();
             newFastBmp.Unlock();
+            newBmp.Dispose();
+            newBmp2.Dispose();
+            antiBmp.Dispose();
+            picboxList[threadId].Dispose();
             // rectListList is shared across threads, so the append and the finishCount increment
             // are done together under one lock. The results come back in whatever order the
             // threads finish, not in strip order.

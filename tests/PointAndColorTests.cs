@@ -43,10 +43,12 @@ namespace DllSplitImage.Tests
             Bitmap bmp = Pictures.Draw(30, 20, Color.White, Color.Red, new Rectangle(2, 2, 5, 5));
             bmp.SetPixel(10, 10, Color.FromArgb(240, 10, 10));
             bmp.SetPixel(12, 10, Color.Black);
+            bmp.SetPixel(14, 10, Color.Blue);
             Bitmap red = SplitColor.getSubBitmap(bmp, Color.Red);
             Assert.True(Pictures.IsColor(red, 3, 3, Color.Red));
             Assert.True(Pictures.IsColor(red, 10, 10, Color.Red));
             Assert.True(Pictures.IsColor(red, 12, 10, Color.White));
+            Assert.True(Pictures.IsColor(red, 14, 10, Color.White));
 
             SplitColor.fillColor(red, new List<Rectangle> { new Rectangle(20, 10, 3, 3) }, Color.Green);
             Assert.True(Pictures.IsColor(red, 21, 11, Color.Green));
