@@ -1166,9 +1166,7 @@ namespace DllSplitImage
 
         public static Rectangle getBlockRect(List<POS> block)
         {
-            // The 10000 start value assumes coordinates below 10000; a block lying wholly beyond
-            // that keeps left or top at 10000.
-            int left = 10000, top = 10000, right = -1, bottom = -1;
+            int left = int.MaxValue, top = int.MaxValue, right = -1, bottom = -1;
 
             for (int k = 0; k < block.Count; k++)
             {
@@ -1177,9 +1175,8 @@ namespace DllSplitImage
                 int x = pos.iposX;
                 int y = pos.iposY;
 
-                // An empty block leaves left=10000 and right=-1, giving a rectangle at
-                // (10000,10000) with negative size; callers only pass blocks returned by the block
-                // search.
+                // An empty block leaves left=int.MaxValue and right=-1, giving a rectangle with
+                // negative size; callers only pass blocks returned by the block search.
                 if (x <= left) left = x;
                 if (y <= top) top = y;
                 if (x >= right) right = x;

@@ -29,6 +29,9 @@ namespace DllSplitImage.Tests
             List<RectPosList> rectPosList = new ImageProcess().splitImageToRectPosList(light);
             Assert.Equal(expected, rectPosList.Select(r => r.rect));
             Assert.Equal(100, rectPosList[0].posList.Count);
+
+            List<POS> far = new List<POS> { new POS(10005, 3, 20000, 10, -10000000, 10000000), new POS(10008, 4, 20000, 10, -10000000, 10000000) };
+            Assert.Equal(new Rectangle(10005, 3, 3, 1), ImageProcess.getBlockRect(far));
         }
 
         [Fact]
