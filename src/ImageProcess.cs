@@ -519,9 +519,9 @@ namespace DllSplitImage
                     if (rect.Width < 100 && rect.Height < 100)
                     {
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(Color.Red);
-                        gg.DrawRectangle(blackPen, rect);
-                        blackPen.Dispose();
+                        Pen redPen = new Pen(Color.Red);
+                        gg.DrawRectangle(redPen, rect);
+                        redPen.Dispose();
                         gg.Dispose();
                     }
                 }
@@ -530,9 +530,9 @@ namespace DllSplitImage
                     if (rect.Width > 200 || rect.Height > 200)
                     {
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(Color.Red);
-                        gg.DrawRectangle(blackPen, rect);
-                        blackPen.Dispose();
+                        Pen redPen = new Pen(Color.Red);
+                        gg.DrawRectangle(redPen, rect);
+                        redPen.Dispose();
                         gg.Dispose();
                     }
                 }
@@ -560,12 +560,12 @@ namespace DllSplitImage
             Bitmap map = new Bitmap(5000, 5000);
             Graphics g = Graphics.FromImage(map);
 
-            Pen blackPen = new Pen(new SolidBrush(Color.Blue), 1);
+            Pen bluePen = new Pen(new SolidBrush(Color.Blue), 1);
 
             for (int i = 1; i < chineseStructList.Count; i++)
             {
                 Line line = (Line)chineseStructList[i];
-                g.DrawLine(blackPen, line.p1.X * enlargeRate, line.p1.Y * enlargeRate, line.p2.X * enlargeRate, line.p2.Y * enlargeRate);
+                g.DrawLine(bluePen, line.p1.X * enlargeRate, line.p1.Y * enlargeRate, line.p2.X * enlargeRate, line.p2.Y * enlargeRate);
 
             }
 
@@ -599,13 +599,13 @@ namespace DllSplitImage
                     double xx = 0;
                     double yy = 0;
 
-                    int rdone = rdm.NextDouble() > 0.5 ? 1 : -1;
-                    int rdtwo = rdm.NextDouble() > 0.5 ? 1 : -1;
+                    int xSign = rdm.NextDouble() > 0.5 ? 1 : -1;
+                    int ySign = rdm.NextDouble() > 0.5 ? 1 : -1;
 
-                    // rdthree and rdfour are drawn once per polyline, so each whole polyline
+                    // xShift and yShift are drawn once per polyline, so each whole polyline
                     // shifts by the same amount, up to changeRate pixels.
-                    int rdthree = (int)(rdm.NextDouble() * rdone * changeRate);//always the same inside one article
-                    int rdfour = (int)(rdm.NextDouble() * rdtwo * changeRate);
+                    int xShift = (int)(rdm.NextDouble() * xSign * changeRate);//always the same inside one article
+                    int yShift = (int)(rdm.NextDouble() * ySign * changeRate);
 
                     for (int j = 1; j < posList.Count; j++)
                     {
@@ -616,8 +616,8 @@ namespace DllSplitImage
                         xx = xx + (rdm.NextDouble() - 0.5) * changeRate;
                         yy = yy + (rdm.NextDouble() - 0.5) * changeRate;
 
-                        Point p1 = new Point((int)((prePos.iposX + xx) * enlargeRate) + rdthree, (int)((prePos.iposY + yy) * enlargeRate) + rdfour);
-                        Point p2 = new Point((int)((pos.iposX + xx) * enlargeRate) + rdthree, (int)((pos.iposY + yy) * enlargeRate) + rdfour);
+                        Point p1 = new Point((int)((prePos.iposX + xx) * enlargeRate) + xShift, (int)((prePos.iposY + yy) * enlargeRate) + yShift);
+                        Point p2 = new Point((int)((pos.iposX + xx) * enlargeRate) + xShift, (int)((pos.iposY + yy) * enlargeRate) + yShift);
 
 
                         double dis = calDistance(p1, p2);
@@ -916,9 +916,9 @@ namespace DllSplitImage
                         // DrawRectangle and taken again for later SetPixel calls.
                         fMapForDisplay.Unlock();
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(Color.Red);
-                        gg.DrawRectangle(blackPen, rect);
-                        blackPen.Dispose();
+                        Pen redPen = new Pen(Color.Red);
+                        gg.DrawRectangle(redPen, rect);
+                        redPen.Dispose();
                         gg.Dispose();
                         fMapForDisplay.Lock();
                     }
@@ -929,9 +929,9 @@ namespace DllSplitImage
                     {
                         fMapForDisplay.Unlock();
                         Graphics gg = Graphics.FromImage(mapForDisplay);
-                        Pen blackPen = new Pen(Color.Red);
-                        gg.DrawRectangle(blackPen, rect);
-                        blackPen.Dispose();
+                        Pen redPen = new Pen(Color.Red);
+                        gg.DrawRectangle(redPen, rect);
+                        redPen.Dispose();
                         gg.Dispose();
                         fMapForDisplay.Lock();
                     }
@@ -1235,17 +1235,17 @@ namespace DllSplitImage
         /// find the first bright point ( >= colorValve ), scanning from the column of the old first point
         /// </summary>
         /// <param name="map"></param>
-        /// <param name="oldfistPoint"></param>
+        /// <param name="oldFirstPoint"></param>
         /// <returns></returns>
-        public static POS getFirstPoint(FastBitmap map, POS oldfistPoint)
+        public static POS getFirstPoint(FastBitmap map, POS oldFirstPoint)
         {
             // Scanning resumes at the column of the previous seed, not at column 0, so a full
             // rescan per block is avoided; earlier columns must already be cleared by the caller
             // or blocks there are never found.
             int oldx = 0;
 
-            if (oldfistPoint != null)
-                oldx = oldfistPoint.iposX;
+            if (oldFirstPoint != null)
+                oldx = oldFirstPoint.iposX;
 
 
             // Column-major scan: the first hit is the leftmost foreground pixel, topmost within
@@ -1267,16 +1267,16 @@ namespace DllSplitImage
         /// find the first bright point ( >= colorValve ), scanning from the column of the old first point
         /// </summary>
         /// <param name="map"></param>
-        /// <param name="oldfistPoint"></param>
+        /// <param name="oldFirstPoint"></param>
         /// <returns></returns>
-        public static POS getFirstPoint(Bitmap map, POS oldfistPoint)
+        public static POS getFirstPoint(Bitmap map, POS oldFirstPoint)
         {
             // Same column-resume rule as the FastBitmap overload, but through Bitmap.GetPixel, so
             // it needs no Lock and is much slower on large images.
             int oldx = 0;
 
-            if (oldfistPoint != null)
-                oldx = oldfistPoint.iposX;
+            if (oldFirstPoint != null)
+                oldx = oldFirstPoint.iposX;
 
 
             for (int x = oldx; x < map.Width; x++)
@@ -1289,13 +1289,13 @@ namespace DllSplitImage
             return null;
         }
         // find the first white point, or the first 'black' point ( <= 65), skipping empty board cells
-        public static POS getFirstPoint(FastBitmap map, POS oldfistPoint, bool findWhitePoint,Board board)
+        public static POS getFirstPoint(FastBitmap map, POS oldFirstPoint, bool findWhitePoint,Board board)
         {
             // Cells whose board type is empty are skipped regardless of colour, so pixels cleared
             // from the board stay invisible to this search even if the bitmap still shows them.
             int oldx = 0;
-            if (oldfistPoint != null)
-                oldx = oldfistPoint.iposX;
+            if (oldFirstPoint != null)
+                oldx = oldFirstPoint.iposX;
             // m_Board is indexed with the bitmap coordinates, so the board must have at least the
             // bitmap's width and height.
             for (int x = oldx; x < map.Width; x++)
@@ -1327,11 +1327,11 @@ namespace DllSplitImage
 
 
         // find the first white point, or the first 'black' point ( <= 65)
-        public static POS getFirstPoint(FastBitmap map, POS oldfistPoint, bool findWhitePoint)
+        public static POS getFirstPoint(FastBitmap map, POS oldFirstPoint, bool findWhitePoint)
         {
             int oldx = 0;
-            if (oldfistPoint != null)
-                oldx = oldfistPoint.iposX;
+            if (oldFirstPoint != null)
+                oldx = oldFirstPoint.iposX;
             for (int x = oldx; x < map.Width; x++)
                 for (int y = 0; y < map.Height; y++)
                 {

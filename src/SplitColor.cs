@@ -102,8 +102,8 @@ namespace DllSplitImage
                                 int m1 = i + m, n1 = j + n;
                                 if (m1 >= 0 && n1 >= 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
                                 {
-                                    Color pixelColo1 = srcBmp.GetPixel(m1, n1);
-                                    newBmp.SetPixel(m1, n1, pixelColo1);
+                                    Color srcColor = srcBmp.GetPixel(m1, n1);
+                                    newBmp.SetPixel(m1, n1, srcColor);
                                 }
                             }
                         }
@@ -138,8 +138,8 @@ namespace DllSplitImage
                                 int m1 = i + m, n1 = j + n;
                                 if (m1 >= 0 && n1 >= 0 && m1 < srcBmp.Width && n1 < srcBmp.Height)
                                 {
-                                    Color pixelColo1 = srcBmp.GetPixel(m1, n1);
-                                    newBmp.SetPixel(m1, n1, pixelColo1);
+                                    Color srcColor = srcBmp.GetPixel(m1, n1);
+                                    newBmp.SetPixel(m1, n1, srcColor);
                                 }
                             }
                         }

@@ -13,7 +13,7 @@ namespace DllSplitImage
 {
     //多线程分图片程序，大图片在计算的时候，会因为占用内存过大导致挂掉，所以我们将图片先分为几个小图片
     //然后再每一个小图片上分别用区块分析法进行图片分块
-    //调用方法： SplitImageByThread si = new SplitImageByThread(findLongLine, writePhaseLog, writeDetaiLog, picbox, detailRectListId);
+    //调用方法： SplitImageByThread si = new SplitImageByThread(findLongLine, writePhaseLog, writeDetailLog, picbox, detailRectListId);
     //        si.splitImage(threadCount);
     //其中picbox是待处理的大图片
     //threadCount是线程数
@@ -22,7 +22,7 @@ namespace DllSplitImage
     public class SplitImageByThread
     {
         private bool writePhaseLog=false;
-        private bool writeDetaiLog=false;
+        private bool writeDetailLog=false;
         private String detailRectListId;
 
         private int finishCount = 0;
@@ -38,9 +38,9 @@ namespace DllSplitImage
         private bool findLongLine = false;
 
 
-        public SplitImageByThread(bool findLongLine, bool writePhaseLog, bool writeDetaiLog, Image picbox, String detailRectListId) {
+        public SplitImageByThread(bool findLongLine, bool writePhaseLog, bool writeDetailLog, Image picbox, String detailRectListId) {
             this.findLongLine = findLongLine;
-            this.writeDetaiLog = writeDetaiLog;
+            this.writeDetailLog = writeDetailLog;
             this.writePhaseLog = writePhaseLog;
             this.detailRectListId = detailRectListId;
             this.picbox = picbox;
