@@ -39,8 +39,7 @@ namespace DllSplitImage
 
             for (int k = 0; k < out_bmp_list.Count; k++)
             {
-                List<Rectangle> rectList ;
-                rectList = ip.splitImage(out_bmp_list[k]);
+                List<Rectangle> rectList = ip.splitImage(out_bmp_list[k]);
                 // Block rectangles come back in tile coordinates and are shifted to whole-image
                 // coordinates here; k is the tile index 0..15.
                 rectList = rectifyRect(rectList, width, height, k);
@@ -371,11 +370,7 @@ namespace DllSplitImage
         {
             List<List<POS>> vectorListList = new List<List<POS>>();
 
-            string guid = Guid.NewGuid().ToString();
-
             string detailrectListGuid = DllDetailRect.DetailRectUtil.genNewDetailRectList();
-
-            DateTime t1 = DateTime.Now;
 
             // Images under 20 pixels in either direction return an empty list, and the input is
             // disposed here but not on the normal path, so callers cannot reuse img afterwards
@@ -389,11 +384,7 @@ namespace DllSplitImage
             CannyEdgeDetectionCSharp.Canny cannyEdge = new CannyEdgeDetectionCSharp
                 .CannyFast(img, TH, TL, MaskSize, Sigma);
 
-            Image imgTmp = cannyEdge.DisplayImage(cannyEdge.EdgeMap);
-
-            Image imgCanny = imgTmp;
-
-            DateTime t4 = DateTime.Now;
+            Image imgCanny = cannyEdge.DisplayImage(cannyEdge.EdgeMap);
 
             ImageProcess imageProcess = new ImageProcess();
 
@@ -428,8 +419,7 @@ namespace DllSplitImage
                 // conversion, so neither the seed search nor the board yields it again.
                 List<POS> block = blockAnalysis.getBlock4Vector(ref board, firstPoint, 100000000, 3);
 
-                List<POS> convertedBlock;
-                 convertedBlock=DllConvertToVector.ConvertToVector.convertToVector(block, pointCount, degree);
+                List<POS> convertedBlock = DllConvertToVector.ConvertToVector.convertToVector(block, pointCount, degree);
                 vectorListList.Add(convertedBlock);
 
                 for (int k = 0; k < block.Count; k++)
@@ -564,7 +554,7 @@ namespace DllSplitImage
 
             for (int i = 1; i < chineseStructList.Count; i++)
             {
-                Line line = (Line)chineseStructList[i];
+                Line line = chineseStructList[i];
                 g.DrawLine(bluePen, line.p1.X * enlargeRate, line.p1.Y * enlargeRate, line.p2.X * enlargeRate, line.p2.Y * enlargeRate);
 
             }
@@ -623,7 +613,7 @@ namespace DllSplitImage
                         double dis = calDistance(p1, p2);
                         // The length is measured back in source units; a segment of 2 or less
                         // (e.g. 1.5 source pixels) is skipped, but prePos still advances.
-                        dis = dis / (double)enlargeRate;
+                        dis = dis / enlargeRate;
 
                         if (dis > 2.0d)
                         {
@@ -644,7 +634,7 @@ namespace DllSplitImage
         }
         double calDistance(Point p1, Point p2)
         {
-            return Math.Sqrt((double)((p1.X - p2.X) * (p1.X - p2.X) + (p1.Y - p2.Y) * (p1.Y - p2.Y)));
+            return Math.Sqrt((p1.X - p2.X) * (p1.X - p2.X) + (p1.Y - p2.Y) * (p1.Y - p2.Y));
 
         }
 
@@ -772,8 +762,6 @@ namespace DllSplitImage
         // use to check if there is large block in an image
         public Bitmap splitImgAndGetLargeBlock(Image picbox)
         {
-            // The clone supplies only the output size.
-            Bitmap picbox1 = (Bitmap)picbox.Clone();
             List<List<POS>> blockList = new List<List<POS>>();
 
 
@@ -793,7 +781,6 @@ namespace DllSplitImage
             fMap.Lock();
             fMapForDisplay.Lock();
             POS firstPoint = getFirstPoint(fMap, emptyPos, true);
-            int kk = 0;
             List<POS> allLargePosList = new List<POS>();
 
             while (firstPoint != null)
@@ -813,7 +800,6 @@ namespace DllSplitImage
 
                     fMapForDisplay.SetPixel(pos.iposX, pos.iposY, Color.White);
                 }
-                kk++;
 
 
                 Rectangle rect = getBlockRect(block);
@@ -830,7 +816,7 @@ namespace DllSplitImage
             fMap.Unlock();
             fMapForDisplay.Unlock();
 
-            Bitmap returnImageLargeList = genBmp(allLargePosList, picbox1.Width, picbox1.Height);
+            Bitmap returnImageLargeList = genBmp(allLargePosList, picbox.Width, picbox.Height);
             // The result is also written to a fixed path; its folder is made first.
             string largeBlockFile = "d:\\temp\\largeBlockBeforeFixConn.jpg";
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(largeBlockFile)));
@@ -842,7 +828,6 @@ namespace DllSplitImage
         {
 
 
-            Bitmap originalPicBox = (Bitmap)picbox.Clone();
             //determine the rectangle inside the image
             List<DllDetailRect.DetailRect> detailRectList;
             if (detailRectListId != null)
@@ -868,7 +853,6 @@ namespace DllSplitImage
             fMap.Lock();
             fMapForDisplay.Lock();
             POS firstPoint = getFirstPoint(fMap, emptyPos, true);
-            int kk = 0;
 
             while (firstPoint != null)
             {
@@ -889,7 +873,6 @@ namespace DllSplitImage
 
                     fMapForDisplay.SetPixel(pos.iposX, pos.iposY, Color.White);
                 }
-                kk++;
 
                 emptyPos = firstPoint;
                 firstPoint = getFirstPoint(fMap, emptyPos, true);
@@ -990,9 +973,6 @@ namespace DllSplitImage
                 Rectangle rect = getBlockRect(block);
 
                 rectPosList.Add(new RectPosList { rect = rect, posList = block });
-
-                // The copied region is never used.
-                Image sMap = ImageUtil.copyImage(picbox, rect);
             }
             fMap.Unlock();
             fMapForDisplay.Unlock();
@@ -1106,9 +1086,7 @@ namespace DllSplitImage
                 List<POS> block = blockAnalysis.getBlock_GridLine(board, firstPoint,
                     100000000);
 
-                List<POS> blockNew = new List<POS>();
-
-                blockNew.Clear();
+                List<POS> blockNew;
                 List<POS> featureList;
                 List<List<POS>> blockLists = BendLineManage.splitBlockByMaxPoint((Bitmap)picbox, board, block,
                     out blockNew, out featureList, phaseNumber);
@@ -1171,7 +1149,7 @@ namespace DllSplitImage
             for (int k = 0; k < block.Count; k++)
             {
 
-                POS pos = (POS)block[k];
+                POS pos = block[k];
                 int x = pos.iposX;
                 int y = pos.iposY;
 

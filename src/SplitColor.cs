@@ -15,9 +15,7 @@ namespace DllSplitImage
             Graphics g = Graphics.FromImage(map);
             Brush brush = new SolidBrush(c);
             for (int i = 0; i < rectList.Count; i++) {
-                Rectangle rect = rectList[i];
-                Rectangle rect2 = new Rectangle(rect.X , rect.Y , rect.Width, rect.Height);
-                g.FillRectangle(brush, rect2);
+                g.FillRectangle(brush, rectList[i]);
             }
             brush.Dispose();
             g.Dispose();
@@ -48,13 +46,6 @@ namespace DllSplitImage
         }
         //得到该族谱的树结构
         public static Bitmap getTreeInFamilyTree(Bitmap srcBmp, Bitmap boneBmp, Color paperColor) {
-            Bitmap newBmp = new Bitmap(srcBmp.Width, srcBmp.Height);
-
-            Graphics newGraphics = Graphics.FromImage(newBmp);
-            SolidBrush paperBrush = new SolidBrush(paperColor);
-            newGraphics.FillRectangle(paperBrush, new Rectangle(0, 0, srcBmp.Width, srcBmp.Height));
-            paperBrush.Dispose();
-            newGraphics.Dispose();
             for (int i = 0; i < srcBmp.Width; i++) {
                 for (int j = 0; j < srcBmp.Height; j++)
                 {
@@ -72,7 +63,6 @@ namespace DllSplitImage
                     }
                 }
             }
-            newBmp.Dispose();
             return srcBmp;
         }
 
